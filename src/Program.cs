@@ -17,9 +17,13 @@ namespace NobodyCanLeave
 
         static void Main(string[] args)
         {
-            // The window is 30 rows by 120 columns, wide enough for the 120-column buffer.
-            Console.WindowHeight = 30;
-            Console.WindowWidth = 120;
+            // The window is 30 rows by 120 columns, wide enough for the 120-column buffer; only
+            // Windows' console can be resized, a terminal keeps its own size.
+            if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+            {
+                Console.WindowHeight = 30;
+                Console.WindowWidth = 120;
+            }
             Console.CursorVisible = false;
             // Loads the save before the menu so level selection knows how far the player got.
             Program.Read();
