@@ -95,12 +95,13 @@ namespace NobodyCanLeave
             }
         }
         /// <summary>
-        /// Resets position to the start at column 1, row 24; jumpheight is not reset here.
+        /// Resets position to the start at column 1, row 24, and ends any jump under way.
         /// </summary>
         public static void Clear()//死亡后所有状态恢复默认值
         {
             left = 1;
             top = 24;            
+            jumpheight = 0;
             deadflag = false;
         }
 
