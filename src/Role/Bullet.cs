@@ -70,8 +70,8 @@ namespace NobodyCanLeave.Role
             // Chance of dropping instead of advancing shrinks as the player moves away from the
             // boss: at Me.left 49, dis 50, jd 12, so Next(1,12) gives 1 (drop) one time in 11;
             // right under the boss jd is 2 and the bullet always drops.
-            double dis = (double)99 - (double)Me.left;
-            double jd = Math.Ceiling(dis / (double)5) + 2;
+            double dis = 99 - Me.left;
+            double jd = Math.Ceiling(dis / 5) + 2;
             int jidu = random.Next(1, (int)jd);
 
             if (jidu == 1)
