@@ -18,7 +18,7 @@ namespace NobodyCanLeave.Pass
         {
             // Reset before starting so a restart after death begins with no bullets and the slow
             // fire rate.
-            Pass.BossPass.Clear();
+            Clear();
             Program.Soundplay("boss", true);
             Me.Clear();
             Me.currentpass = 4;
@@ -99,7 +99,7 @@ namespace NobodyCanLeave.Pass
                                                             {
                                                                 if (Console.ReadKey(true).Key == ConsoleKey.G)
                                                                 {
-                                                                    Scene.BonusScene.Open();
+                                                                    BonusScene.Open();
                                                                 }
                                                             }
                                                         }

@@ -75,8 +75,8 @@ namespace NobodyCanLeave.Pass
             Program.Write();
 
             // Boat starts parked at column 65, row 21 and is only drawn once the chest is open.
-            Scene.Boat.left = 65;
-            Scene.Boat.top = 21;
+            Boat.left = 65;
+            Boat.top = 21;
             Pass2Refresh();
             while (true)
             {
@@ -96,7 +96,7 @@ namespace NobodyCanLeave.Pass
                         if (!organ1openflag)
                         {
                             // 'K' is the key, so walking onto it is allowed.
-                            if ((Global.buffer[Me.top, Me.left - 1] == ' ' || Global.buffer[Me.top, Me.left - 1] == 'K') && !Scene.Boat.drive)
+                            if ((Global.buffer[Me.top, Me.left - 1] == ' ' || Global.buffer[Me.top, Me.left - 1] == 'K') && !Boat.drive)
                             {
                                 Me.left--;
                             }
@@ -104,16 +104,16 @@ namespace NobodyCanLeave.Pass
                             {
                                 Me.Dead();
                             }
-                            else if (Scene.Boat.drive)
+                            else if (Boat.drive)
                             {
                                 // Driving: at the boat's left edge (column +1) the boat moves with
                                 // the player if it can; elsewhere on deck the player walks.
-                                if (Me.left == Scene.Boat.left + 1)
+                                if (Me.left == Boat.left + 1)
                                 {
-                                    if (Scene.Boat.canleft)
+                                    if (Boat.canleft)
                                     {
-                                        Scene.Boat.left--;
-                                        Me.left = Scene.Boat.left + 1;
+                                        Boat.left--;
+                                        Me.left = Boat.left + 1;
                                     }
                                 }
                                 else
@@ -126,7 +126,7 @@ namespace NobodyCanLeave.Pass
                     case ConsoleKey.RightArrow:
                         if (!organ1openflag)
                         {
-                            if ((Global.buffer[Me.top, Me.left + 1] == ' ' || Global.buffer[Me.top, Me.left + 1] == 'K') && !Scene.Boat.drive)
+                            if ((Global.buffer[Me.top, Me.left + 1] == ' ' || Global.buffer[Me.top, Me.left + 1] == 'K') && !Boat.drive)
                             {
                                 Me.left++;
                             }
@@ -134,15 +134,15 @@ namespace NobodyCanLeave.Pass
                             {
                                 Me.Dead();
                             }
-                            else if (Scene.Boat.drive)
+                            else if (Boat.drive)
                             {
                                 // Right edge of the deck is the boat's column +3.
-                                if (Me.left == Scene.Boat.left + 3)
+                                if (Me.left == Boat.left + 3)
                                 {
-                                    if (Scene.Boat.canright)
+                                    if (Boat.canright)
                                     {
-                                        Scene.Boat.left++;
-                                        Me.left = Scene.Boat.left + 3;
+                                        Boat.left++;
+                                        Me.left = Boat.left + 3;
                                     }
                                 }
                                 else
@@ -226,7 +226,7 @@ namespace NobodyCanLeave.Pass
             if (Me.fallflag)
             {
                 // On the boat the player does not fall.
-                if(!Scene.Boat.drive)
+                if(!Boat.drive)
                     Me.top++;
             }
         }
@@ -234,14 +234,14 @@ namespace NobodyCanLeave.Pass
         {
             Global.ClearBuffer();
             //生成第三关
-            if(Me.left >= 117 || Scene.Boat.left >= 113)
+            if(Me.left >= 117 || Boat.left >= 113)
             {
                 Pass3.Open();
             }
             Ground.Draw(25, '=');
             if (box.boxopen)
             {
-                Scene.Boat.Draw();
+                Boat.Draw();
             }
             // Player drawn before terrain, so spikes or water drawn over that cell overwrite 'P'.
             Me.Draw();

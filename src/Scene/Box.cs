@@ -1,5 +1,3 @@
-using NobodyCanLeave;
-
 namespace NobodyCanLeave.Scene
 {
     /// <summary>
