@@ -119,8 +119,7 @@ namespace NobodyCanLeave.Role
         /// </summary>
         public static void Shoot()
         {
-            Bullet bullet = new Bullet();
-            Boss.bullets.Add(bullet);
+            Boss.bullets.Add(new Bullet());
             shootbullets += 1;
         }
     }
