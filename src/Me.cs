@@ -4,7 +4,7 @@ using System;
 namespace NobodyCanLeave
 {
     /// <summary>
-    /// Static player state: position, jump, death count, current level and furthest cleared level.
+    /// Static player state: position, jump, death count, current level and furthest level reached.
     /// </summary>
     class Me
     {

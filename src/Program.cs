@@ -297,8 +297,8 @@ namespace NobodyCanLeave
                         case ConsoleKey.DownArrow:
                             if (location < 4)
                             {
-                                // Can move down to a level only if the level before it has been
-                                // cleared; location 1 is always available.
+                                // Can move down only to a level already reached, as saved in
+                                // Me.lastpass; location 1 is always available.
                                 if (location + 1 <= Me.lastpass)
                                 {
                                     location++;

@@ -150,10 +150,9 @@ namespace NobodyCanLeave.Pass
             {
                 Boss.bullets[i].Draw();
             }
-            // Interval shrinks by 1 every 5 shots: after 20 shots it is 6; from 50 shots on the
-            // formula gives 0 or less and is held at 1 except at exactly 0... only the value 0 is
-            // replaced by 1, so past 54 shots it goes negative and the boss fires every other
-            // frame.
+            // Interval shrinks by 1 every 5 shots: after 20 shots it is 6; from 50 to 54 shots the
+            // formula gives 0, which is replaced by 1; past 54 shots it goes negative and the boss
+            // fires every other frame.
             Boss.shoottime_max = 10 - Boss.shootbullets / 5 == 0 ? 1 : 10 - Boss.shootbullets / 5;
 
             Global.DrawWords(string.Format("再撑{0}，你就可以回家娶媳妇了！", time));

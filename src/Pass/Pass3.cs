@@ -206,7 +206,7 @@ namespace NobodyCanLeave.Pass
             }
             key1.Draw(48, 15);
             key2.Draw(78, 15);
-            // Refresh runs once per game-loop pass, so the hazard timers below count frames, not
+            // Refresh runs once per game-loop pass, so the hazard timers above count frames, not
             // seconds.
             box.Draw(66, 15);
             // The hint branches run in order, and the first match wins. The trailing spaces in the
